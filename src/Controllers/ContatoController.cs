@@ -19,7 +19,7 @@ namespace APIAgenda.Controllers
 
         [HttpGet]
         [Route("api/Contatos/GetAll")]
-        public List<Contato> RecuperaConatos()
+        public List<Contato> RecuperaContatos()
         {
             lock (travaContatos)
             {

@@ -18,7 +18,7 @@ namespace APIAgenda.Controllers
 
         [HttpGet]
         [Route("api/Operadoras/GetAll")]
-        public List<Operadora> RecuperaConatos()
+        public List<Operadora> RecuperaOperadoras()
         {
             lock (travaOperadoras)
             {
@@ -28,7 +28,7 @@ namespace APIAgenda.Controllers
 
         [HttpPost]
         [Route("api/Operadoras/AddNew")]
-        public string EnviaContato([FromBody] JObject json)
+        public string EnviaOperadora([FromBody] JObject json)
         {
 
             string nome = json["nome"].ToString();
