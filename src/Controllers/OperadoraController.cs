@@ -13,7 +13,7 @@ namespace APIAgenda.Controllers
         )]
     public class OperadoraController : ApiController
     {
-        static List<Operadora> Operadora = new List<Operadora>();
+        static List<Operadora> Operadoras = new List<Operadora>();
         private static readonly object travaOperadoras = new object();
 
         [HttpGet]
@@ -22,7 +22,7 @@ namespace APIAgenda.Controllers
         {
             lock (travaOperadoras)
             {
-                return new List<Operadora>(Operadora);
+                return new List<Operadora>(Operadoras);
             }
         }
 
@@ -37,7 +37,7 @@ namespace APIAgenda.Controllers
             string categoria = json["categoria"].ToString();
             lock (travaOperadoras)
             {
-                Operadora.Insert(0, new Operadora(nome, codigo, categoria, preco));
+                Operadoras.Insert(0, new Operadora(nome, codigo, categoria, preco));
             }
             return "operadora incluído com sucesso";
         }
